@@ -11,6 +11,14 @@ public class CFX_AutoDestructShuriken : MonoBehaviour
 		StartCoroutine("CheckIfAlive");
 	}
 
+	/// <summary>
+	/// Switches the effect on; CheckIfAlive switches it off, or destroys it, once it has played.
+	/// </summary>
+	public void Activate()
+	{
+		gameObject.SetActive(true);
+	}
+
 	IEnumerator CheckIfAlive()
 	{
 		while (true)

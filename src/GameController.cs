@@ -1044,7 +1044,7 @@ public class GameController : MonoBehaviour
 		if (explosionEffect.activeSelf) {
 			explosionEffect.SetActive (false);
 		}
-		explosionEffect.GetComponent<AutoDestruct> ().Activate ();
+		explosionEffect.GetComponent<CFX_AutoDestructShuriken> ().Activate ();
 	}
 	
 	/// <summary>

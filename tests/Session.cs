@@ -1,0 +1,55 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts as a fresh install of the game would: a new process's state, nothing saved,
+/// then the gameplay scene loaded by the engine with the car standing on the ground.
+/// </summary>
+public abstract class Session
+{
+	protected GameplayScene game;
+	protected GameController controller;
+	protected Player car;
+	protected LandingTrigger feet;
+
+	protected Session(bool loadGameplay = true)
+	{
+		Host.Reset();
+		typeof(Controller).GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		Controller.carNumber = 11;
+		AdManager.adsReady = true;
+		AdManager.interstitialsShown = 0;
+		AndroidLocalNotification.scheduled.Clear();
+		Scenes.Register();
+		if (loadGameplay)
+		{
+			Load(Scenes.Gameplay);
+		}
+	}
+
+	protected void Load(string scene)
+	{
+		Application.LoadLevel(scene);
+		Begin();
+	}
+
+	/// <summary>
+	/// The first frame of a scene just loaded; in the gameplay scene the car then stands on the
+	/// ground.
+	/// </summary>
+	protected void Begin()
+	{
+		Scenes.Run(0.02f);
+		if (Application.loadedLevelName == Scenes.Gameplay)
+		{
+			game = Scenes.Game;
+			controller = game.controller;
+			car = controller.Player;
+			feet = Scenes.Feet();
+			Scenes.Enter(feet, game.ground);
+		}
+	}
+}
