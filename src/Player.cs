@@ -446,10 +446,22 @@ public class Player : MonoBehaviour {
 
 	public void StartBoost()
 	{
+		this.originalMaxSpeedForward = this.vehicleController.maxSpeedForward;
+		this.originalForceCurveShape = this.vehicleController.forceCurveShape;
+		this.originalMaxDriveForce = this.vehicleController.maxDriveForce;
+
+		// Top speed and drive force are doubled while the boost is held.
+		this.vehicleController.maxSpeedForward *= 2;
+		this.vehicleController.maxDriveForce *= 2;
+		this.ShowBoostEffect(true);
 	}
 
 	public void EndBoost()
 	{
+		this.vehicleController.maxSpeedForward = this.originalMaxSpeedForward;
+		this.vehicleController.forceCurveShape = this.originalForceCurveShape;
+		this.vehicleController.maxDriveForce = this.originalMaxDriveForce;
+		this.ShowBoostEffect(false);
 	}
 
 	public void TurnOnLights()

@@ -21,4 +21,22 @@ public class GameplayTests : Session
 		Assert.Equal(controller.startingPoints[1].position, car.transform.position);
 		Assert.True(controller.allEnvs[1].activeSelf);
 	}
+
+	[Fact]
+	public void BoostButtonRaisesTopSpeedAndDriveWithEffectsWhileHeld()
+	{
+		EVP.VehicleController vehicle = car.GetComponent<EVP.VehicleController>();
+		game.clicks.AcceleratorPressed();
+		Scenes.Run(4);
+		Assert.Equal(70, vehicle.speed);
+
+		game.clicks.BoostPressed();
+		Assert.All(car.boostEffects, effect => Assert.True(effect.activeSelf));
+		Scenes.Run(1);
+		Assert.Equal(110, vehicle.speed, 1);
+
+		game.clicks.BoostReleased();
+		Assert.Equal((70f, 20f, 0.5f), (vehicle.maxSpeedForward, vehicle.maxDriveForce, vehicle.forceCurveShape));
+		Assert.All(car.boostEffects, effect => Assert.False(effect.activeSelf));
+	}
 }
