@@ -259,7 +259,7 @@ public static class Controller
 
     /// <summary>
     /// Temporarily rewrites the shared carNumber to read each car's record and restores it
-    /// afterwards; only cars 1 to 20 are scanned and the result is 0 when none are stored.
+    /// afterwards; cars 1 to 23 are scanned and the result is 0 when none are stored.
     /// </summary>
     public static int GetBestJump()
     {
@@ -267,7 +267,7 @@ public static class Controller
         int newCarValue = carNumber;
 
 
-        for(int i =1;i<=20;i++)
+        for(int i =1;i<=23;i++)
         {
             carNumber = i;
             int jump = GetRecordJump();
@@ -286,7 +286,7 @@ public static class Controller
         int newCarValue = carNumber;
 
 
-        for (int i = 1; i <= 20; i++)
+        for (int i = 1; i <= 23; i++)
         {
             carNumber = i;
             int drift = GetRecordDrift();

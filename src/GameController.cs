@@ -163,9 +163,8 @@ public class GameController : MonoBehaviour
 		
 		canAwardSpeedBonus = true;
 		canAwardDoubleSpeedBonus = true;
-		// canAwardBigJumpBonus and canAwardJumpBonus are left false here, so jump bonuses can only
-		// be paid after the first HideMessageLabel sets them.
-		canAwardSpeedBonus = true;
+		canAwardBigJumpBonus = true;
+		canAwardJumpBonus = true;
 		
 		achLabelShowCount = 0;
 

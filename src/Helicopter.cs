@@ -84,14 +84,14 @@ public class Helicopter : MonoBehaviour
 			isFlying = true;
 			particleEffects.SetActive (true);
 			
-			// The spline is started and the sound played only the first time; later flights reuse
-			// the same setup.
+			// The spline is looked up only the first time; every flight starts it and the sound,
+			// which StopFlying stops.
 			if (spline == null) {
 				spline = GetComponent<SWS.splineMove> ();
-				spline.StartMove ();
-
-				GetComponent<AudioSource> ().Play ();
 			}
+			spline.StartMove ();
+
+			GetComponent<AudioSource> ().Play ();
 		}
 	}
 	

@@ -1,0 +1,40 @@
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : Session
+{
+	MenuScene menu;
+
+	public MenuTests() : base(false)
+	{
+		Load(Scenes.CarSelection);
+		menu = Scenes.Menu;
+	}
+
+	[Fact]
+	public void TotalStatsShowsTotalsInMetresOrKilometresAndBestsOverAllCars()
+	{
+		Controller.UpdateTotalDistance(2345);
+		Controller.UpdateTotalJump(1000);
+		Controller.UpdateTotalDrift(1001);
+		Controller.carNumber = 22;
+		Controller.UpdateRecordJump(250);
+		Controller.carNumber = 3;
+		Controller.UpdateRecordDrift(40);
+		Controller.UpdateMoney(500);
+		Controller.DeductMoney(200);
+
+		menu.stats.Show(true);
+		Assert.Equal("Distance Travelled: 2.3 km", menu.stats.totalDistanceText.text);
+		Assert.Equal("Total Jump: 1000 m", menu.stats.totalJumpText.text);
+		Assert.Equal("Total Drift: 1.0 km", menu.stats.totalDriftText.text);
+		Assert.Equal("Best Jump: 250 m", menu.stats.bestJumpText.text);
+		Assert.Equal("Best Drift: 40 m", menu.stats.bestDriftText.text);
+		Assert.Equal("Cash Earned: $500", menu.stats.cashEarnedText.text);
+		Assert.Equal("Cash Available: $300", menu.stats.cashAvailableText.text);
+		Assert.True(menu.stats.Showing());
+
+		menu.stats.Show(false);
+		Assert.False(menu.stats.Showing());
+	}
+}
