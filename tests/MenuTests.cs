@@ -37,4 +37,35 @@ public class MenuTests : Session
 		menu.stats.Show(false);
 		Assert.False(menu.stats.Showing());
 	}
+
+	[Fact]
+	public void RewardedVideoPaysAndThePopupButtonHidesThePopup()
+	{
+		menu.purchases.WatchVideoPressed();
+		Assert.Equal(800, Controller.GetAvailableMoney());
+		Assert.Equal("$ 800", menu.carSelection.cashLabel.text);
+		Assert.Equal("Video Completed, You Earned $800.", menu.popup.msgText.text);
+		Assert.False(menu.purchases.watchVideoButton.activeSelf);
+
+		menu.popup.Button1Pressed();
+		Assert.False(menu.popup.IsVisible());
+		Assert.True(menu.purchases.watchVideoButton.activeSelf);
+	}
+
+	[Fact]
+	public void NoVideoReadyShowsNotAvailableAndPaysNothing()
+	{
+		AdManager.adsReady = false;
+		menu.purchases.WatchVideoPressed();
+		Assert.True(menu.popup.IsVisible());
+		Assert.Equal("Video Not Available, Try Again Later", menu.popup.msgText.text);
+		Assert.False(menu.purchases.watchVideoButton.activeSelf);
+		Assert.Equal(0, Controller.GetAvailableMoney());
+	}
+
+	[Fact]
+	public void ShareDoesNothingOffIos()
+	{
+		Assert.Null(Record.Exception(() => menu.share.ShowView("Look at my jump")));
+	}
 }

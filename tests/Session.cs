@@ -52,4 +52,12 @@ public abstract class Session
 			Scenes.Enter(feet, game.ground);
 		}
 	}
+
+	/// <summary>
+	/// The run's cash as the HUD shows it.
+	/// </summary>
+	protected int Cash()
+	{
+		return int.Parse(controller.cashLabel.text.Substring(2));
+	}
 }
