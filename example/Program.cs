@@ -106,8 +106,8 @@ Console.WriteLine("  paused: " + game.controller.pausePanel.activeSelf + ", time
 Step("repair");
 game.clicks.RepairPressed();
 
-Step("quit to car selection");
-game.clicks.QuitPressed();
+Step("quit to car selection with the Escape key");
+Host.Key(KeyCode.Escape, true);
 Play(0.5f);
 Console.WriteLine("  scene: " + Application.loadedLevelName);
 

@@ -493,19 +493,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The key goes down in the next frame.
+		/// The key goes down, or comes up, in the next frame.
 		/// </summary>
-		public static void Press(KeyCode key)
+		public static void Key(KeyCode key, bool down)
 		{
-			nextDown.Add(key);
-		}
-
-		/// <summary>
-		/// The key comes up in the next frame.
-		/// </summary>
-		public static void Release(KeyCode key)
-		{
-			nextUp.Add(key);
+			(down ? nextDown : nextUp).Add(key);
 		}
 
 		/// <summary>
@@ -563,24 +555,6 @@ namespace UnityEngine
 			}
 			keysDown.Clear();
 			keysUp.Clear();
-		}
-
-		/// <summary>
-		/// Ends the session: every object destroyed, kept ones too, saved preferences cleared and
-		/// time running at normal speed again.
-		/// </summary>
-		public static void Reset()
-		{
-			foreach (GameObject obj in objects.Where(obj => obj.transform.parent == null).ToArray())
-			{
-				Destroy(obj);
-			}
-			doomed.Clear();
-			nextDown.Clear();
-			nextUp.Clear();
-			PlayerPrefs.DeleteAll();
-			Time.timeScale = 1;
-			time = 0;
 		}
 
 		internal static T Build<T>(Func<T> build)

@@ -185,14 +185,14 @@ public class GameplayTests : Session
 	public void WithButtonsOffTheBKeyBoostsAndEscapeQuits()
 	{
 		controller.useButtons = false;
-		Host.Press(KeyCode.B);
+		Host.Key(KeyCode.B, true);
 		Scenes.Run(0.02f);
 		Assert.True(car.boostEffects[0].activeSelf);
-		Host.Release(KeyCode.B);
+		Host.Key(KeyCode.B, false);
 		Scenes.Run(0.02f);
 		Assert.False(car.boostEffects[0].activeSelf);
 
-		Host.Press(KeyCode.Escape);
+		Host.Key(KeyCode.Escape, true);
 		Scenes.Run(0.02f);
 		Assert.Equal(Scenes.CarSelection, Application.loadedLevelName);
 	}

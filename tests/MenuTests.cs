@@ -5,9 +5,8 @@ public class MenuTests : Session
 {
 	MenuScene menu;
 
-	public MenuTests() : base(false)
+	public MenuTests() : base(Scenes.CarSelection)
 	{
-		Load(Scenes.CarSelection);
 		menu = Scenes.Menu;
 	}
 

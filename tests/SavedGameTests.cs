@@ -6,7 +6,7 @@ using Xunit;
 /// </summary>
 public class SavedGameTests : Session
 {
-	public SavedGameTests() : base(false)
+	public SavedGameTests() : base(Scenes.CarSelection)
 	{
 	}
 

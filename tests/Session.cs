@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Each test starts as a fresh install of the game would: a new process's state, nothing saved,
-/// then the gameplay scene loaded by the engine with the car standing on the ground.
+/// then a scene loaded by the engine (the gameplay scene with the car standing on the ground).
 /// </summary>
 public abstract class Session
 {
@@ -15,19 +15,18 @@ public abstract class Session
 	protected Player car;
 	protected LandingTrigger feet;
 
-	protected Session(bool loadGameplay = true)
+	protected Session(string scene = Scenes.Gameplay)
 	{
-		Host.Reset();
+		Object.Destroy(GameObject.FindGameObjectWithTag("NotController"));
+		PlayerPrefs.DeleteAll();
+		Time.timeScale = 1;
 		typeof(Controller).GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Controller.carNumber = 11;
 		AdManager.adsReady = true;
 		AdManager.interstitialsShown = 0;
 		AndroidLocalNotification.scheduled.Clear();
 		Scenes.Register();
-		if (loadGameplay)
-		{
-			Load(Scenes.Gameplay);
-		}
+		Load(scene);
 	}
 
 	protected void Load(string scene)
