@@ -411,7 +411,7 @@ namespace UnityEngine
 				Host.Destroy(obj);
 			}
 			loadedLevelName = name;
-			Host.Build(() => { Host.scenes[name](); return (GameObject)null; });
+			Host.Build(() => { Host.scenes[name](); return null; });
 		}
 	}
 
@@ -473,7 +473,7 @@ namespace UnityEngine
 		internal static int building;
 
 		/// <summary>
-		/// Scaled seconds run since the host started or was reset.
+		/// Scaled seconds run since the host started.
 		/// </summary>
 		internal static float time;
 
@@ -557,10 +557,10 @@ namespace UnityEngine
 			keysUp.Clear();
 		}
 
-		internal static T Build<T>(Func<T> build)
+		internal static GameObject Build(Func<GameObject> build)
 		{
 			building++;
-			T built;
+			GameObject built;
 			try
 			{
 				built = build();
