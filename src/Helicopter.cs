@@ -41,6 +41,7 @@ public class Helicopter : MonoBehaviour
 	{
 		// Only a hit heli explodes on the ground; a heli in normal flight ignores ground contact.
 		if (other.transform.CompareTag ("Ground") && isHit) {
+			isHit = false;
 			GameController.SharedController ().ShowExplosion ();
 			Invoke ("Remove", 1f);
 		}

@@ -366,7 +366,7 @@ public class Player : MonoBehaviour {
 				
 				if(Application.platform == RuntimePlatform.Android)
 				{
-					this.backwardAngleDiff = Mathf.Clamp(360 - this.backwardAngleDiff, 6, 8);
+					this.backwardAngleDiff = Mathf.Clamp(360 - GetDiff((int)startingVal, (int)this.myTransform.eulerAngles.x), 6, 8);
 				}
 			}
 			

@@ -72,6 +72,24 @@ public class WorldTests : Session
 	}
 
 	[Fact]
+	public void AHitHeliBouncingOnTheGroundCountsOnceInItsGroup()
+	{
+		HeliController group = controller.heliControllers[0];
+		game.helis[1].transform.parent = group.transform;
+		group.helis = new[] { game.helis[0], game.helis[1] };
+		Scenes.Run(20.5f);
+		Scenes.Enter(feet, game.helis[0]);
+		Scenes.Run(1);
+		Scenes.Collide(game.helis[0], game.ground);
+		Scenes.Run(0.2f);
+		Scenes.Collide(game.helis[0], game.ground);
+		Scenes.Run(2);
+		Assert.True(group.gameObject.activeSelf && game.helis[1].GetComponent<SWS.splineMove>().moving);
+		Scenes.EndPaths();
+		Assert.False(group.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void PropsBecomePhysicsBodiesWhenHitAndTriggerVolumesToggleThem()
 	{
 		Rigidbody prop = game.prop.GetComponent<Rigidbody>();
