@@ -553,8 +553,6 @@ namespace UnityEngine
 					Destroy(obj);
 				}
 			}
-			keysDown.Clear();
-			keysUp.Clear();
 		}
 
 		internal static GameObject Build(Func<GameObject> build)
