@@ -264,7 +264,7 @@ public static class Controller
     public static int GetBestJump()
     {
         int best = 0;
-        int newCarValue = carNumber;
+        int savedCarNumber = carNumber;
 
 
         for(int i =1;i<=23;i++)
@@ -276,14 +276,14 @@ public static class Controller
                 best = jump;           
             }
         }
-            carNumber = newCarValue;
+            carNumber = savedCarNumber;
         return best;
     }
 
     public static int GetBestDrift()
     {
         int best = 0;
-        int newCarValue = carNumber;
+        int savedCarNumber = carNumber;
 
 
         for (int i = 1; i <= 23; i++)
@@ -295,7 +295,7 @@ public static class Controller
                 best = drift;
             }
         }
-        carNumber = newCarValue;
+        carNumber = savedCarNumber;
         return best;
     }
 

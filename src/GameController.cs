@@ -116,7 +116,7 @@ public class GameController : MonoBehaviour
 	private AudioSource speedBonusSource;
 	private AudioSource doubleSpeedBonusSource;
 	private AudioSource bigJumpSource;
-	private AudioSource heliCopterSource;
+	private AudioSource helicopterSource;
 	private AudioSource flipSource;
 	#endregion
 	#region Unity Methods
@@ -174,7 +174,7 @@ public class GameController : MonoBehaviour
 		bigJumpSource = GetAudioSource (bigJumpClip);
 		speedBonusSource = GetAudioSource (speedBonusClip);
 		doubleSpeedBonusSource = GetAudioSource (doubleSpeedBonusClip);
-		heliCopterSource = GetAudioSource (helicopterHitClip);
+		helicopterSource = GetAudioSource (helicopterHitClip);
 		flipSource = GetAudioSource (frontFlipClip);
 		
 		bonusCashLabel.gameObject.SetActive (false);
@@ -1020,11 +1020,11 @@ public class GameController : MonoBehaviour
 	/// Updates the bonus cash
 	/// </summary>
 	/// <param name="val">current bonus.</param>
-	public void UpdateBonusCash (int val, string disc)
+	public void UpdateBonusCash (int val, string desc)
 	{
 		bonusCashLabel.text = "+$ " + val;
-		if (!disc.Equals (string.Empty)) {
-			bonusCashLabel.text += "\n" + disc;
+		if (!desc.Equals (string.Empty)) {
+			bonusCashLabel.text += "\n" + desc;
 		}
 		bonusCashLabel.gameObject.SetActive (true);
 		
@@ -1051,7 +1051,7 @@ public class GameController : MonoBehaviour
 	/// </summary>
 	public void PlayHelicopterHitSound ()
 	{
-		heliCopterSource.Play ();
+		helicopterSource.Play ();
 	}
 	
 	/// <summary>

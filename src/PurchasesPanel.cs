@@ -15,7 +15,7 @@ public class PurchasesPanel : MonoBehaviour {
 	
 	}
 
-	void VideoSuccessButton()
+	void RewardVideoCompleted()
 	{
 		// Unregisters first so the same completion is not delivered again on a later video.
 		AdManager.UnRegisterRewardVideoCompletion();
@@ -55,7 +55,7 @@ public class PurchasesPanel : MonoBehaviour {
 
 		if(AdManager.IsRewardedVideoAvailable())
 		{
-			AdManager.RegisterRewardVideoCompletion(VideoSuccessButton);
+			AdManager.RegisterRewardVideoCompletion(RewardVideoCompleted);
 			AdManager.ShowRewardedVideo();
 		}
 		else
