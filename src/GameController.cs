@@ -946,8 +946,7 @@ public class GameController : MonoBehaviour
 	/// <value>The forward value.</value>
 	public float ForwardValue {
 		get {
-			float val = Mathf.Clamp (forwardValue, 0, 1);
-			return val;
+			return Mathf.Clamp (forwardValue, 0, 1);
 		}
 	}
 	

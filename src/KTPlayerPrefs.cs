@@ -142,11 +142,8 @@ public static class KTPlayerPrefs
 	/// <param name="key">Key.</param>
 	static string GetKey (string key)
 	{
-		string retVal = string.Empty;
 		// The key's string hash comes first, e.g. "cash" becomes "<hash of cash>cash".
-		retVal = string.Empty + key.GetHashCode () + key;
-		
-		return retVal;
+		return string.Empty + key.GetHashCode () + key;
 	}
 	
 	/// <summary>
@@ -156,12 +153,8 @@ public static class KTPlayerPrefs
 	/// <param name="val">Value.</param>
 	static string GetValue (int val)
 	{
-		string retVal = string.Empty;
-		
 		// An int's hash equals itself, so 250 is stored as "250$250".
-		retVal = string.Empty + val.GetHashCode () + "$" + val;
-		
-		return retVal;
+		return string.Empty + val.GetHashCode () + "$" + val;
 	}
 	
 	/// <summary>
@@ -171,11 +164,8 @@ public static class KTPlayerPrefs
 	/// <param name="val">Value.</param>
 	static string GetLongValue (long val)
 	{
-		string retVal = string.Empty;
 		// For a long the prefix is the hash and can differ from the value.
-		retVal = string.Empty + val.GetHashCode () + "$" + val;
-		
-		return retVal;
+		return string.Empty + val.GetHashCode () + "$" + val;
 	}
 	#endregion
 }

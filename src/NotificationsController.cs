@@ -135,7 +135,7 @@ public class NotificationsController : MonoBehaviour {
 
 	void AddNotification(int time, string message, int id)
 	{
-		AndroidLocalNotification.SendNotification(id, (long)time, "Do Not Speed", message, true, true, true);
+		AndroidLocalNotification.SendNotification(id, time, "Do Not Speed", message, true, true, true);
 		Controller.NotificationScheduled(id);
 		
 	}
